@@ -1,11 +1,4 @@
-using Business.Anuidade;
-using Business.Contracts;
-using Business.Contracts.Anuidade;
-using Business.Contracts.PagSeguro;
-using Business.PagSeguro;
-using Business.Utility;
 using Data.Entities.Anuidade;
-using Data.Entities.SGU;
 using Newtonsoft.Json;
 using SgunModels.Models;
 using System;
@@ -17,6 +10,28 @@ namespace WebServiceBusiness
 {
     public partial class SgunServiceBusiness
     {
+        /// <summary>
+        /// Lists annual-fee import batches, mapped by ImportaAnuidadeMapper. Returns null, not an
+        /// empty list, if anything fails.
+        /// </summary>
+        public List<SgunModels.Models.ImportaAnuidadeModel> BuscaImportacoesAnuidade()
+        {
+            try
+            {
+                using (var context = new Data.Context.SgunContext())
+                {
+                    return context.importaAnuidade
+                            .ToList()
+                            .Select(new ImportaAnuidadeMapper().ToImportaAnuidadeModel)
+                            .ToList();
+                }
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
         [Serializable]
         private sealed partial class ImportaAnuidadeMapper
         {

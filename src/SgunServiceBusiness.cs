@@ -1,21 +1,13 @@
 namespace WebServiceBusiness
 {
-    using global::Business;
-    using global::Business.BusinessModels;
-    using global::Business.Services;
-    using global::Business.Services.Evento;
-    using global::Data;
     using global::Data.Context;
     using global::Data.Entities;
     using global::Data.Entities.Evento;
     using global::Data.Entities.Financeiro;
     using global::Data.Enum;
-    using global::Data.IRepository;
     using global::Data.Repository;
     using Newtonsoft.Json;
     using SgunModels.Models;
-    using SgunModels.Models.BoletoSGun;
-    using SgunModels.Models.CorteXMenos.Public;
     using SgunModels.Models.Evento;
     using SgunModels.Models.Financeiro;
     using SgunModels.Models.Retorno;
@@ -23,7 +15,6 @@ namespace WebServiceBusiness
     using System.Collections.Generic;
     using System.Linq;
     using WebServiceBusiness.Utils;
-    using BusinessModels = global::Business.BusinessModels;
     using DataEnum = global::Data.Enum;
     using Financeiro = global::Data.Entities.Financeiro;
 
@@ -95,13 +86,17 @@ namespace WebServiceBusiness
 
 
         /// <summary>
-        /// Always returns an empty list; no query is made for the given client.
+        /// The given client's beneficiaries; on any failure an empty list is returned.
         /// </summary>
         public List<BeneficiariosEventoModel> BuscaBeneficiariosEventoModel(Guid idCliente)
         {
             var retorno = new List<BeneficiariosEventoModel>();
             try
             {
+                using (var repo = new SgunContext())
+                {
+                    retorno = repo.beneficiariosEvento.Where(x => x.IdCliente == idCliente).ToList().Select(stepsEmbeddedx).ToList();
+                }
                 return retorno;
             }
             catch (Exception ex)
@@ -255,6 +250,35 @@ namespace WebServiceBusiness
             {
             }
             return retorno;
+        }
+
+        private BeneficiariosEventoModel stepsEmbeddedx(BeneficiariosEvento x)
+        {
+            return new BeneficiariosEventoModel { Id = x.Id, IdCliente = x.IdCliente, Token = x.Token, Nome = x.Nome };
+        }
+
+        private List<BeneficiariosBoletoEvento> BuscaBeneficiariosBoletoEvento()
+        {
+            using (var repo = new SgunContext())
+            {
+                return repo.beneficiariosBoletoEvento.ToList();
+            }
+        }
+
+        private List<BeneficiariosCartaoEvento> BuscaBeneficiariosCartaoEvento()
+        {
+            using (var repo = new SgunContext())
+            {
+                return repo.beneficiariosCartaoEvento.ToList();
+            }
+        }
+
+        /// <summary>
+        /// Converts one shape into another through JSON; members the target lacks are dropped.
+        /// </summary>
+        private T ConvertChildsNaoEncontadoes<T>(object origem)
+        {
+            return JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(origem));
         }
 
         #endregion

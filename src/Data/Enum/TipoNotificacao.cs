@@ -1,0 +1,8 @@
+namespace Data.Enum
+{
+    public enum TipoNotificacao
+    {
+        InformaEmissaoBoletoBeneficiarioEvento,
+        InformaVendaPorMaquinaBeneficiarioEvento,
+    }
+}
