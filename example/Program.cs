@@ -14,7 +14,7 @@ SgunContext.ArquivoBancoDados = Path.Combine(Path.GetTempPath(), Guid.NewGuid() 
 Guid cobranca = Guid.NewGuid(), clienteA = Guid.NewGuid(), clienteB = Guid.NewGuid();
 using (var context = new SgunContext())
 {
-    context.cobranca.Add(new Cobranca { Id = cobranca, DataVencimento = DateTime.Today.AddDays(10), DescricaoCobranca = "Anuidade", ValorBruto = 100m, ValorLiquido = 100m, StatusCobranca = 1 });
+    context.cobranca.Add(new Cobranca { Id = cobranca, DataVencimento = DateTime.Today, DescricaoCobranca = "Anuidade", ValorBruto = 100m, StatusCobranca = 1 });
     context.beneficiariosEvento.Add(new BeneficiariosEvento { Id = Guid.NewGuid(), IdCliente = clienteA, Token = "EVT-1", Nome = "Ana" });
     context.beneficiariosEvento.Add(new BeneficiariosEvento { Id = Guid.NewGuid(), IdCliente = clienteB, Token = "evt-1", Nome = "Bia" });
     context.beneficiariosBoletoEvento.Add(new BeneficiariosBoletoEvento { Id = Guid.NewGuid(), Nome = "Ana", StatusAtivo = true });
@@ -29,7 +29,7 @@ using (var context = new SgunContext())
 var business = new SgunServiceBusiness();
 void Print(string job, object result) => Console.WriteLine(job + ": " + JsonConvert.SerializeObject(result));
 
-business.FinalizaCobranca(new CobrancaModel { Id = cobranca, DataPagamento = DateTime.Today, DataVencimento = DateTime.Today.AddDays(10), DescricaoCobranca = "Anuidade paga", ValorBruto = 100m, ValorLiquido = 90m, ValorDesconto = 10m, StatusCobranca = 2 });
+business.FinalizaCobranca(new CobrancaModel { Id = cobranca, DataPagamento = DateTime.Today, DataVencimento = DateTime.Today, DescricaoCobranca = "Paga", ValorBruto = 100m, ValorLiquido = 90m, ValorDesconto = 10m, StatusCobranca = 2 });
 using (var context = new SgunContext())
 {
     Print("FinalizaCobranca", context.cobranca.Find(cobranca));

@@ -19,7 +19,10 @@ namespace Data.Context
         /// </summary>
         public static string ArquivoBancoDados = "sgun.db";
 
-        public SgunContext() : base(new SQLiteConnection("Data Source=" + ArquivoBancoDados), true)
+        /// <remarks>
+        /// Guids are stored as text, the form in which the EF6 provider sends them in queries.
+        /// </remarks>
+        public SgunContext() : base(new SQLiteConnection("BinaryGUID=False;Data Source=" + ArquivoBancoDados), true)
         {
         }
 
