@@ -119,11 +119,13 @@ namespace WebServiceBusiness
                 using (var repo = new SgunContext())
                 {
 
-                    // ToLower on both sides is translated by Entity Framework into the database
-                    // query, so the comparison does not depend on the column's collation.
+                    // ToLower on the column is translated by Entity Framework into the database
+                    // query, so the comparison does not depend on the column's collation. The token
+                    // is lowered here: inside the query a null token would match null tokens.
+                    var tokenMinusculo = token.ToLower();
                     var beneficiariosEvento = (from beneficiariosEventoTable in repo.beneficiariosEvento
                                                where
-                                               beneficiariosEventoTable.Token.ToLower() == token.ToLower()
+                                               beneficiariosEventoTable.Token.ToLower() == tokenMinusculo
                                                select beneficiariosEventoTable).ToList();
 
                     var beneficiarios = new List<BeneficiariosEventoModel>();

@@ -8,10 +8,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
-using WebServiceBusiness;
 using Xunit;
-
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace WebServiceBusiness.Tests
 {
@@ -94,7 +91,8 @@ namespace WebServiceBusiness.Tests
             Guid clienteA = Guid.NewGuid(), clienteB = Guid.NewGuid();
             Store(new BeneficiariosEvento { Id = Guid.NewGuid(), IdCliente = clienteA, Token = "EVT-1", Nome = "Ana" },
                 new BeneficiariosEvento { Id = Guid.NewGuid(), IdCliente = clienteA, Token = "evt-2", Nome = "Bia" },
-                new BeneficiariosEvento { Id = Guid.NewGuid(), IdCliente = clienteB, Token = "Evt-1", Nome = "Caio" });
+                new BeneficiariosEvento { Id = Guid.NewGuid(), IdCliente = clienteB, Token = "Evt-1", Nome = "Caio" },
+                new BeneficiariosEvento { Id = Guid.NewGuid(), IdCliente = clienteB, Nome = "Davi" });
 
             Assert.Equal(new[] { "Ana EVT-1", "Bia evt-2" }, business.BuscaBeneficiariosEventoModel(clienteA).Select(x => x.Nome + " " + x.Token).OrderBy(x => x));
             Assert.Equal(new[] { "EVT-1", "Evt-1" }, business.BuscaBeneficiariosEventoModelPorTokenDoEvento("evt-1").Select(x => x.Token).OrderBy(x => x, StringComparer.Ordinal));

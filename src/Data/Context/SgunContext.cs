@@ -4,7 +4,6 @@ namespace Data.Context
     using Data.Entities.Anuidade;
     using Data.Entities.Evento;
     using Data.Entities.Financeiro;
-    using System.Data.Common;
     using System.Data.Entity;
     using System.Data.Entity.Core.Common;
     using System.Data.Entity.ModelConfiguration.Conventions;
