@@ -26,8 +26,8 @@ namespace WebServiceBusiness
 
         /// <summary>
         /// Copies the editable fields of an incoming charge onto the stored charge inside one
-        /// transaction, so either all of them are saved or none are. Any exception is swallowed
-        /// after rollback, so the caller gets no signal that the update failed.
+        /// transaction, so either all of them are saved or none are. Any exception is rethrown
+        /// after rollback, so the caller learns that the update failed.
         /// </summary>
         public void FinalizaCobranca(SgunModels.Models.CobrancaModel cobranca)
         {
@@ -42,7 +42,7 @@ namespace WebServiceBusiness
                     transacao = repo.Database.BeginTransaction();
 
                     // Find returns null when no charge has this Id; the first assignment below
-                    // then throws and the transaction is rolled back.
+                    // then throws, the transaction is rolled back and the caller gets the exception.
                     _entity = repo.cobranca.Find(cobranca.Id);
 
                     // The incoming model is converted to the entity type only to read its values;
@@ -73,6 +73,7 @@ namespace WebServiceBusiness
                     // The null check covers a failure in BeginTransaction itself, when there is no
                     // transaction to roll back.
                     transacao?.Rollback();
+                    throw;
                 }
             }
         }

@@ -73,12 +73,12 @@ namespace WebServiceBusiness.Tests
         }
 
         [DatabaseFact]
-        public void FinalizaCobrancaOfAnUnknownIdChangesNothing()
+        public void FinalizaCobrancaOfAnUnknownIdThrowsAndChangesNothing()
         {
             var id = Guid.NewGuid();
             Store(new Cobranca { Id = id, DataVencimento = new DateTime(2026, 1, 10), StatusCobranca = 1 });
 
-            business.FinalizaCobranca(new CobrancaModel { Id = Guid.NewGuid(), StatusCobranca = 2 });
+            Assert.ThrowsAny<Exception>(() => business.FinalizaCobranca(new CobrancaModel { Id = Guid.NewGuid(), StatusCobranca = 2 }));
 
             var stored = StoredCharge(id);
             Assert.Equal(1, stored.StatusCobranca);
