@@ -96,7 +96,7 @@ namespace WebServiceBusiness
             {
                 using (var repo = new SgunContext())
                 {
-                    retorno = repo.beneficiariosEvento.Where(x => x.IdCliente == idCliente).ToList().Select(stepsEmbeddedx).ToList();
+                    retorno = repo.beneficiariosEvento.Where(x => x.IdCliente == idCliente).ToList().Select(MontaBeneficiariosEventoModel).ToList();
                 }
                 return retorno;
             }
@@ -136,7 +136,7 @@ namespace WebServiceBusiness
 
                         #region ● Montando beneficiariosEvento
 
-                        beneficiarios.Add(stepsEmbeddedx(x));
+                        beneficiarios.Add(MontaBeneficiariosEventoModel(x));
 
                         #endregion
 
@@ -255,7 +255,7 @@ namespace WebServiceBusiness
             return retorno;
         }
 
-        private BeneficiariosEventoModel stepsEmbeddedx(BeneficiariosEvento x)
+        private BeneficiariosEventoModel MontaBeneficiariosEventoModel(BeneficiariosEvento x)
         {
             return new BeneficiariosEventoModel { Id = x.Id, IdCliente = x.IdCliente, Token = x.Token, Nome = x.Nome };
         }
