@@ -161,7 +161,7 @@ namespace WebServiceBusiness
             var retorno = new List<BeneficiariosBoletoEventoModel>();
             try
             {
-                var listaDeBeneficiariosBoletoEvento = ConvertChildsNaoEncontadoes<List<BeneficiariosBoletoEventoModel>>(BuscaBeneficiariosBoletoEvento().Where(x => x.StatusAtivo));
+                var listaDeBeneficiariosBoletoEvento = ConverteViaJson<List<BeneficiariosBoletoEventoModel>>(BuscaBeneficiariosBoletoEvento().Where(x => x.StatusAtivo));
 
                 foreach (var beneficiario in listaDeBeneficiariosBoletoEvento)
                 {
@@ -170,7 +170,7 @@ namespace WebServiceBusiness
                     // beneficiary, so every beneficiary gets the same e-mail list. Only the first
                     // group from the grouped result is used.
                     var emailsPorStatus =
-                     ConvertChildsNaoEncontadoes<List<EmailModel>>(
+                     ConverteViaJson<List<EmailModel>>(
                          new Comunicado.EmailNotificacaoBusiness()
                          .GetEmails(
                              x => x.Descricao.Equals(DataEnum.TipoNotificacao.InformaEmissaoBoletoBeneficiarioEvento.CodigoEnum(),
@@ -216,13 +216,13 @@ namespace WebServiceBusiness
             var retorno = new List<BeneficiariosCartaoEventoModel>();
             try
             {
-                var listaDeBeneficiariosCartaoEvento = ConvertChildsNaoEncontadoes<List<BeneficiariosCartaoEventoModel>>(BuscaBeneficiariosCartaoEvento().Where(x => x.StatusAtivo));
+                var listaDeBeneficiariosCartaoEvento = ConverteViaJson<List<BeneficiariosCartaoEventoModel>>(BuscaBeneficiariosCartaoEvento().Where(x => x.StatusAtivo));
 
                 foreach (var beneficiario in listaDeBeneficiariosCartaoEvento)
                 {
                     var originalEmails = new List<EmailModel>();
                     var emailsPorStatus =
-                     ConvertChildsNaoEncontadoes<List<EmailModel>>(
+                     ConverteViaJson<List<EmailModel>>(
                          new Comunicado.EmailNotificacaoBusiness()
                          .GetEmails(
                              x => x.Descricao.Equals(DataEnum.TipoNotificacao.InformaVendaPorMaquinaBeneficiarioEvento.CodigoEnum(),
@@ -279,7 +279,7 @@ namespace WebServiceBusiness
         /// <summary>
         /// Converts one shape into another through JSON; members the target lacks are dropped.
         /// </summary>
-        private T ConvertChildsNaoEncontadoes<T>(object origem)
+        private T ConverteViaJson<T>(object origem)
         {
             return JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(origem));
         }
