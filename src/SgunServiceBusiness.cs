@@ -183,10 +183,10 @@ namespace WebServiceBusiness
                     {
                         foreach (var email in emailsPorStatus.DadosRetorno)
                         {
-                            // An item that converts to null is kept as a placeholder marked with
+                            // A null item is kept as a placeholder marked with
                             // the error status, so the count of entries matches the stored list.
                             originalEmails.Add(
-                            (EmailModel)email
+                            email
                             ?? new EmailModel
                             {
                                 Status = StatusModel.Errado,
@@ -236,7 +236,7 @@ namespace WebServiceBusiness
                         foreach (var email in emailsPorStatus.DadosRetorno)
                         {
                             originalEmails.Add(
-                                (EmailModel)email
+                                email
                                 ?? new EmailModel
                                 {
                                     Status = StatusModel.Errado,
